@@ -126,7 +126,7 @@ namespace DALTAVO.Book
                         this.IsHitTestVisible = true;
                         break;
                     }
-                case LpWpfBookPresentation.NavigationStyle.NsfPages:
+                case LpWpfBookPresentation.NavigationStyle.NsfButtons:
                 default:
                     {
                         // Stopping the storyboard removes the animated opacity, so the strip
