@@ -35,6 +35,7 @@ namespace DALTAVO
         /// </summary>
         public void UpdateTile()
         {
+            FrameworkControl.UpdateLayout();
         }
 
         #region Notify implementation

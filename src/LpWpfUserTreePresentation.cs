@@ -35,6 +35,7 @@ namespace DALTAVO
         /// </summary>
         public void UpdateUserTree()
         {
+            FrameworkControl.UpdateLayout();
         }
 
         #region Notify implementation

@@ -1330,7 +1330,7 @@ namespace DALTAVO.Book
 
 				case (LpWpfBookPresentation.NavigationStyle.NsfNone):
 					{
-						if (m_ButtonsAdded == true)
+						if (m_ButtonsAdded == true || m_ThumbsAdded == true)
 						{
 							RemoveNavigationButtons();
 							RemoveNavigationThumbnails();
@@ -1614,6 +1614,7 @@ namespace DALTAVO.Book
 				UpdateOddPages();
 				UpdateEvenPages();
 				ItemStartIndex = 0;
+				m_NavigationManager.UpdateCurrentOddPage();
 			}
 
 			UpdateBook();

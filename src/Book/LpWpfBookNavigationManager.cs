@@ -325,9 +325,7 @@ namespace DALTAVO.Book
 
                 if (pagesToFlip > 0)
                 {
-                    // TimeSpan.Milliseconds is only the milliseconds component, so a span of one
-                    // second or more loses its whole seconds here.
-                    m_TimeSpan = TimeSpan.FromMilliseconds(m_TimeSpan.Milliseconds/pagesToFlip);
+                    m_TimeSpan = TimeSpan.FromMilliseconds(m_TimeSpan.TotalMilliseconds/pagesToFlip);
                 }
 
                 AnimatePageFlip(StoryboardState.GoingForward);
@@ -343,7 +341,7 @@ namespace DALTAVO.Book
 
                 if (pagesToFlip > 0)
                 {
-                    m_TimeSpan = TimeSpan.FromMilliseconds(m_TimeSpan.Milliseconds / pagesToFlip);
+                    m_TimeSpan = TimeSpan.FromMilliseconds(m_TimeSpan.TotalMilliseconds / pagesToFlip);
                 }
 
                 // Backward flips animate the previous sheet, so the roll hint is drawn flat and

@@ -142,7 +142,7 @@ namespace DALTAVO.Carousel
         {
             get
             {
-                return 10;
+                return m_CarouselPresentation.CarouselProxy.GetDistanceBetweenItems();
             }
         }
 
@@ -153,7 +153,7 @@ namespace DALTAVO.Carousel
         {
             get
             {
-                return 50;
+                return m_CarouselPresentation.CarouselProxy.GetDistanceFromSelectedItem();
             }
         }
 
@@ -164,7 +164,7 @@ namespace DALTAVO.Carousel
         {
             get
             {
-                return 75;
+                return m_CarouselPresentation.CarouselProxy.GetItemProjectionAngle();
             }
         }
 
@@ -504,22 +504,20 @@ namespace DALTAVO.Carousel
                     // Check whether the current items canvas matches the carousel style
                     if (CarouselStyle == LpWpfCarouselPresentation.CarouselStyle.CsfSliding)
                     {
-                        // The arc style reuses the ellipse canvas in this check, but the rebuild
-                        // below creates a line canvas for it, so an arc carousel is rebuilt on
-                        // every update.
-                        insertItems = (m_ItemsCanvas is LpWpfCarouselItemsCanvasSliding) == false;
+                        // The exact type is compared, since each canvas derives from another.
+                        insertItems = m_ItemsCanvas.GetType() != typeof(LpWpfCarouselItemsCanvasSliding);
                     }
                     else if (CarouselStyle == LpWpfCarouselPresentation.CarouselStyle.CsfElliptical)
                     {
-                        insertItems = (m_ItemsCanvas is LpWpfCarouselItemsCanvasEllipse) == false;
+                        insertItems = m_ItemsCanvas.GetType() != typeof(LpWpfCarouselItemsCanvasEllipse);
                     }
                     else if (CarouselStyle == LpWpfCarouselPresentation.CarouselStyle.CsfArc)
                     {
-                        insertItems = (m_ItemsCanvas is LpWpfCarouselItemsCanvasEllipse) == false;
+                        insertItems = m_ItemsCanvas.GetType() != typeof(LpWpfCarouselItemsCanvasArc);
                     }
                     else
                     {
-                        insertItems = (m_ItemsCanvas is LpWpfCarouselItemsCanvasLine) == false;
+                        insertItems = m_ItemsCanvas.GetType() != typeof(LpWpfCarouselItemsCanvasLine);
                     }
 
                     // We want a different "build" - so we create a whole new items canvas
@@ -541,6 +539,10 @@ namespace DALTAVO.Carousel
                     else if (CarouselStyle == LpWpfCarouselPresentation.CarouselStyle.CsfSliding)
                     {
                         m_ItemsCanvas = new LpWpfCarouselItemsCanvasSliding(this);
+                    }
+                    else if (CarouselStyle == LpWpfCarouselPresentation.CarouselStyle.CsfArc)
+                    {
+                        m_ItemsCanvas = new LpWpfCarouselItemsCanvasArc(this);
                     }
                     else
                     {
