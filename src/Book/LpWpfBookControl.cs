@@ -1257,7 +1257,11 @@ namespace DALTAVO.Book
 		{
 			for (int idx = 0; idx < VisibleItemCount; ++idx)
 			{
-				(GetPageInfo(idx).Parent).Background = ItemBackBrush;
+				// Before load the pages are not built yet; they take the brush when they are.
+				if (GetPageInfo(idx).Parent != null)
+				{
+					(GetPageInfo(idx).Parent).Background = ItemBackBrush;
+				}
 			}
 		}
 
@@ -1265,7 +1269,10 @@ namespace DALTAVO.Book
 		{
 			for (int idx = 0; idx < VisibleItemCount; ++idx)
 			{
-				(GetPageInfo(idx).Border).BorderBrush = ItemBorderBrush;
+				if (GetPageInfo(idx).Border != null)
+				{
+					(GetPageInfo(idx).Border).BorderBrush = ItemBorderBrush;
+				}
 			}
 		}
 
@@ -1380,7 +1387,7 @@ namespace DALTAVO.Book
 
 		/// <summary>
 		/// Nothing can go back from the closed front (CurrentOddPage below 1), and nothing can go
-		/// forward once the odd page reaches the last item. With no items, all four buttons are
+		/// forward once the spread shows the last item. With no items, all four buttons are
 		/// disabled.
 		/// </summary>
 		void UpdateNavigationButtons()
@@ -1401,7 +1408,7 @@ namespace DALTAVO.Book
 						bNextEnable = true;
 						bLastEnable = true;
 					}
-					else if (CurrentOddPage >= (m_Items.Count - 1))
+					else if (CurrentOddPage >= (m_Items.Count - 2))
 					{
 						bFirstEnable = true;
 						bPrevEnable = true;

@@ -479,13 +479,18 @@ namespace DALTAVO.Book
             {
                 m_DoubleClickTimer.Stop();
                 m_SingleClick = false;
-                OnOddPageMouseLeftButtonSingleClick(m_OriginalSender, m_OriginalArgs);
+                // A press already released before the tick was a plain click, not a drag.
+                if (Mouse.LeftButton == MouseButtonState.Pressed)
+                {
+                    OnOddPageMouseLeftButtonSingleClick(m_OriginalSender, m_OriginalArgs);
+                }
             }
         }
 
         /// <summary>
         /// A second press within the timer interval (the flip duration) counts as a double click;
-        /// otherwise the tick replays the stored first press as a single click that starts a drag.
+        /// otherwise, if the button is still held, the tick replays the stored first press as a
+        /// single click that starts a drag.
         /// </summary>
         public void OnOddPageMouseLeftButtonDown(object pSender, MouseButtonEventArgs pEventArgs)
         {

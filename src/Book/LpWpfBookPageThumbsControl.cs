@@ -32,6 +32,8 @@ namespace DALTAVO.Book
             this.Opacity = 0.0;
             this.IsHitTestVisible = false;
             this.Cursor = Cursors.Hand;
+            // Scrolling starts from Left 0, not from the unset NaN.
+            this.SetValue(Canvas.LeftProperty, 0.0);
 
             // Animation of access the thumbs.
             m_StoryboardOpenPageThumbs = new Storyboard();
@@ -95,6 +97,10 @@ namespace DALTAVO.Book
                     this.Children.Add(thumbItem);
                 }
 
+                if (m_Timer != null)
+                {
+                    m_Timer.Stop();
+                }
                 m_Timer = new DispatcherTimer();
                 // A 20 ms interval gives about 50 scroll steps per second.
                 m_Timer.Interval = TimeSpan.FromMilliseconds(20);
@@ -176,8 +182,8 @@ namespace DALTAVO.Book
             double thumbsTotalWidth = (Math.Floor((double)(m_BookControl.ItemCount / 2.0)) + 1) * ThumbnailWidth;
 
             double borderWitdh = 5;
-            double autoScrollMax = thumbsTotalWidth;
-            double autoScrollMin = thumbsTotalWidth - 25;
+            double autoScrollMax = this.Width;
+            double autoScrollMin = 25;
 
             // The step is one eighth of the pointer's distance past the threshold, so scrolling
             // speeds up the further the pointer goes.
@@ -203,8 +209,9 @@ namespace DALTAVO.Book
                 double thumbsXNew = (double)(GetValue(Canvas.LeftProperty));
                 double step = (m_CurrentMouseX - (autoScrollMax - autoScrollMin)) / 8;
 
-                // When another step would cross the right limit, the timer stops and Left is reset
-                // to 0.
+                // When another step would cross the right limit, where the last thumb meets the
+                // strip's right edge, the timer stops and Left is set to that limit, or to 0 when
+                // all thumbs fit.
                 if (thumbsXNew > autoScrollMax - borderWitdh - thumbsTotalWidth + step)
                 {
                     thumbsXNew -= step;
@@ -215,7 +222,7 @@ namespace DALTAVO.Book
                 {
                     m_Timer.Stop();
 
-                    SetValue(Canvas.LeftProperty, 0.0);
+                    SetValue(Canvas.LeftProperty, Math.Min(0.0, autoScrollMax - borderWitdh - thumbsTotalWidth));
                 }
             }
             else
