@@ -482,8 +482,8 @@ namespace DALTAVO.Carousel
         /// <param name="brush">New background brush</param>
         private void UpdateCarouselBackground(Brush brush)
         {
-            // Before Loaded the brush is discarded rather than stored, so the grid keeps the brush
-            // assigned in OnApplyTemplate.
+            // Before Loaded the brush is only stored; OnApplyTemplate assigns it to the grid.
+            m_CarouselBackground = brush;
             if (m_Loaded)
             {
                 m_MainGrid.Background = brush;

@@ -133,7 +133,7 @@ namespace DALTAVO.Carousel
 				AsCarouselLineItem ( i ).BeginAnimation ( LpWpfCarouselItemLine.RotationYProperty, null );
 				UIElement child = this.Children [ i ];
 				child.BeginAnimation ( Canvas.LeftProperty, null );
-				child.RenderTransform.BeginAnimation ( ScaleTransform.ScaleYProperty, null );
+				( ( child.RenderTransform as TransformGroup ).Children [ 0 ] as ScaleTransform ).BeginAnimation ( ScaleTransform.ScaleYProperty, null );
 			}
 
 			UpdateFocusItem ();
@@ -508,7 +508,7 @@ namespace DALTAVO.Carousel
 			int count = this.Children.Count;
 
 			// Example: 4 items spread 90 apart at 90, 180, 270 and 360, which wraps to 0.
-			double portionOfElipse = 360 / count;
+			double portionOfElipse = 360.0 / count;
 			// The axis holds the two radii. The centre sits ItemHeight/6 above the canvas middle.
 			// Example: canvas 1000x600, item 200x150: radii 400, 225 and centre y 200, so the
 			// front item is at 400, 425.
@@ -601,7 +601,7 @@ namespace DALTAVO.Carousel
 			int count = this.Children.Count;
 
 			// Example: 4 items spread 45 apart at 90, 135, 180 and 225.
-			double portionOfArc = 180 / count;
+			double portionOfArc = 180.0 / count;
 			double axisx = ( this.ActualWidth / 2 ) - ( m_CarouselControl.ItemWidth / 2 );
 			double axisy = ( this.ActualHeight / 2 ) - ( m_CarouselControl.ItemHeight / 2 );
 			double centerx = axisx;
