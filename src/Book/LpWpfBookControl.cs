@@ -1535,15 +1535,15 @@ namespace DALTAVO.Book
 		{
 			int iNewPageIndex = CurrentOddPage + 2;
 
-			int iItemCounMinusOneIndex = ItemCount - 1;
-			if (iItemCounMinusOneIndex%2 == 0)
+			int iMaxOddIndex = ItemCount - 1;
+			if (iMaxOddIndex%2 == 0)
 			{
-				iItemCounMinusOneIndex -= 1;
+				iMaxOddIndex -= 1;
 			}
 
-			if (iNewPageIndex > iItemCounMinusOneIndex) 
+			if (iNewPageIndex > iMaxOddIndex) 
 			{
-				iNewPageIndex = iItemCounMinusOneIndex;
+				iNewPageIndex = iMaxOddIndex;
 			}
 			
 			UpdateCurrentOddPageIndex(iNewPageIndex, true);
@@ -1554,15 +1554,15 @@ namespace DALTAVO.Book
 		{
 			int iNewPageIndex = CurrentOddPage + 2;
 
-			int iItemCounMinusOneIndex = ItemCount - 1;
-			if (iItemCounMinusOneIndex%2 == 0)
+			int iMaxOddIndex = ItemCount - 1;
+			if (iMaxOddIndex%2 == 0)
 			{
-				iItemCounMinusOneIndex -= 1;
+				iMaxOddIndex -= 1;
 			}
 
-			if (iNewPageIndex > iItemCounMinusOneIndex) 
+			if (iNewPageIndex > iMaxOddIndex) 
 			{
-				iNewPageIndex = iItemCounMinusOneIndex;
+				iNewPageIndex = iMaxOddIndex;
 			}
 			
 			UpdateCurrentOddPageIndex(iNewPageIndex, false);

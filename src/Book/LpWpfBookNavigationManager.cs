@@ -297,8 +297,8 @@ namespace DALTAVO.Book
             // that case no animation starts, yet the state is still changed.
             if (start != end)
             {
-                DoubleAnimation animtion = LpAnimation.DoubleAnimation(this, new PropertyPath("X"), start, end, INTERNAL_ANIMATION_START, m_TimeSpan);
-                storyboard.Children.Add(animtion);
+                DoubleAnimation animation = LpAnimation.DoubleAnimation(this, new PropertyPath("X"), start, end, INTERNAL_ANIMATION_START, m_TimeSpan);
+                storyboard.Children.Add(animation);
 
                 storyboard.Begin();
             }
@@ -418,21 +418,21 @@ namespace DALTAVO.Book
                 {
                     showRoll = false;
 
-                    m_PagesFlipAniamted = m_PagesFlipAniamted + 2;
+                    m_PagesFlipAnimated = m_PagesFlipAnimated + 2;
 
-                    if (m_PagesFlipAniamted < m_BookControl.MaxPageFlipsAnimate)
+                    if (m_PagesFlipAnimated < m_BookControl.MaxPageFlipsAnimate)
                     {
                         AnimatePageFlip(StoryboardState.GoingForward);
                     }
                     else
                     {
                         UpdateCurrentOddPage();
-                        m_PagesFlipAniamted = 0;
+                        m_PagesFlipAnimated = 0;
                     }
                 }
                 else
                 {
-                    m_PagesFlipAniamted = 0;
+                    m_PagesFlipAnimated = 0;
                 }
             }
             else if (NextOddPage > m_BookControl.CurrentOddPage + 2)
@@ -441,21 +441,21 @@ namespace DALTAVO.Book
                 NextOddPage = NextOddPage - 2;
                 showRoll = false;
 
-                m_PagesFlipAniamted = m_PagesFlipAniamted + 2;
+                m_PagesFlipAnimated = m_PagesFlipAnimated + 2;
 
-                if (m_PagesFlipAniamted < m_BookControl.MaxPageFlipsAnimate)
+                if (m_PagesFlipAnimated < m_BookControl.MaxPageFlipsAnimate)
                 {
                     AnimatePageFlip(StoryboardState.GoingBackward);
                 }
                 else
                 {
                     UpdateCurrentOddPage();
-                    m_PagesFlipAniamted = 0;
+                    m_PagesFlipAnimated = 0;
                 }
             }
             else
             {
-                m_PagesFlipAniamted = 0;
+                m_PagesFlipAnimated = 0;
             }
 
             if (showRoll)
@@ -599,13 +599,13 @@ namespace DALTAVO.Book
 
                 m_IsTracking = false;
 
-                double x1Delta = pEventArgs.GetPosition(m_BookControl.BookCanvas).X;
+                double mouseX = pEventArgs.GetPosition(m_BookControl.BookCanvas).X;
 
                 if (m_StoryboardState == StoryboardState.ManualForward)
                 {
                     // Releasing past EvenPageLeft commits the turn; otherwise the page falls back
                     // through the roll animation.
-                    if (x1Delta < m_BookControl.EvenPageLeft)
+                    if (mouseX < m_BookControl.EvenPageLeft)
                     {
                         UpdateScene(NextOddPage, 0);
                         NextOddPage = NextOddPage + 2;
@@ -625,7 +625,7 @@ namespace DALTAVO.Book
                 }
                 else if (m_StoryboardState == StoryboardState.ManualBackward)
                 {
-                    if (x1Delta > m_BookControl.EvenPageLeft)
+                    if (mouseX > m_BookControl.EvenPageLeft)
                     {
                         UpdateScene(NextOddPage-2, m_BookControl.PageWidth);
                         NextOddPage = NextOddPage - 2;
@@ -673,7 +673,7 @@ namespace DALTAVO.Book
         /// This counts animated flips within one chained jump, two per sheet, and is reset when the
         /// chain ends.
         /// </summary>
-        private int m_PagesFlipAniamted;
+        private int m_PagesFlipAnimated;
 
         private TimeSpan  m_TimeSpan = TIMESPAN_ANIMATION_FLIP;
 

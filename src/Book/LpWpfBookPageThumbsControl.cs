@@ -181,16 +181,16 @@ namespace DALTAVO.Book
             // items and a 170 slot, that is 3*170 = 510.
             double thumbsTotalWidth = (Math.Floor((double)(m_BookControl.ItemCount / 2.0)) + 1) * ThumbnailWidth;
 
-            double borderWitdh = 5;
+            double borderWidth = 5;
             double autoScrollMax = this.Width;
             double autoScrollMin = 25;
 
             // The step is one eighth of the pointer's distance past the threshold, so scrolling
             // speeds up the further the pointer goes.
-            if (m_CurrentMouseX < borderWitdh + autoScrollMin)
+            if (m_CurrentMouseX < borderWidth + autoScrollMin)
             {
                 double thumbsXNew = (double)(GetValue(Canvas.LeftProperty));
-                double step = (borderWitdh + autoScrollMin - m_CurrentMouseX) / 8;
+                double step = (borderWidth + autoScrollMin - m_CurrentMouseX) / 8;
                 // When a step would carry Left past 0, scrolling stops and Left is set to 0.
                 if (thumbsXNew < -step)
                 {
@@ -212,7 +212,7 @@ namespace DALTAVO.Book
                 // When another step would cross the right limit, where the last thumb meets the
                 // strip's right edge, the timer stops and Left is set to that limit, or to 0 when
                 // all thumbs fit.
-                if (thumbsXNew > autoScrollMax - borderWitdh - thumbsTotalWidth + step)
+                if (thumbsXNew > autoScrollMax - borderWidth - thumbsTotalWidth + step)
                 {
                     thumbsXNew -= step;
 
@@ -222,7 +222,7 @@ namespace DALTAVO.Book
                 {
                     m_Timer.Stop();
 
-                    SetValue(Canvas.LeftProperty, Math.Min(0.0, autoScrollMax - borderWitdh - thumbsTotalWidth));
+                    SetValue(Canvas.LeftProperty, Math.Min(0.0, autoScrollMax - borderWidth - thumbsTotalWidth));
                 }
             }
             else

@@ -74,11 +74,11 @@ namespace DALTAVO.Carousel
 				// The RotationY change callback forwards the value to the wrapper.
 				AsCarouselLineItem ( i ).RotationY = pPosition.m_Angle;
 
-				UIElement pButton = this.Children [ i ];
-				Canvas.SetLeft ( pButton, pPosition.m_Left );
-				Canvas.SetTop ( pButton, pPosition.m_Top );
-				Panel.SetZIndex ( pButton, pPosition.m_ZIndex );
-				( ( pButton.RenderTransform as TransformGroup ).Children [ 0 ] as ScaleTransform ).ScaleY = pPosition.m_Scale;
+				UIElement pWrapper = this.Children [ i ];
+				Canvas.SetLeft ( pWrapper, pPosition.m_Left );
+				Canvas.SetTop ( pWrapper, pPosition.m_Top );
+				Panel.SetZIndex ( pWrapper, pPosition.m_ZIndex );
+				( ( pWrapper.RenderTransform as TransformGroup ).Children [ 0 ] as ScaleTransform ).ScaleY = pPosition.m_Scale;
 			}
 		}
 
@@ -100,24 +100,24 @@ namespace DALTAVO.Carousel
 				DoubleAnimation pDaRotY = LpAnimation.DoubleAnimation ( pItem, new PropertyPath ( "RotationY" ), oldRotY, pPosition.m_Angle, INTERNAL_ANIMATION_START, m_CarouselControl.TimeSpan );
 				pStoryboard.Children.Add ( pDaRotY );
 
-				UIElement pButton = this.Children [ i ];
+				UIElement pWrapper = this.Children [ i ];
 
 				// left
-				double oldLeft = Canvas.GetLeft ( pButton );
-				DoubleAnimation pDaLeft = LpAnimation.DoubleAnimation ( pButton, new PropertyPath ( "(Canvas.Left)" ), oldLeft, pPosition.m_Left, INTERNAL_ANIMATION_START, m_CarouselControl.TimeSpan );
+				double oldLeft = Canvas.GetLeft ( pWrapper );
+				DoubleAnimation pDaLeft = LpAnimation.DoubleAnimation ( pWrapper, new PropertyPath ( "(Canvas.Left)" ), oldLeft, pPosition.m_Left, INTERNAL_ANIMATION_START, m_CarouselControl.TimeSpan );
 				pStoryboard.Children.Add ( pDaLeft );
 
 				// scaleY
-				double oldScale = ( ( pButton.RenderTransform as TransformGroup ).Children [ 0 ] as ScaleTransform ).ScaleY;
+				double oldScale = ( ( pWrapper.RenderTransform as TransformGroup ).Children [ 0 ] as ScaleTransform ).ScaleY;
 				// This path must reach the ScaleTransform at Children[0] that
 				// CreateAndInsertNewLineItem puts in the wrapper's group. Reordering that group
 				// breaks this path and UpdateFocusItem.
-				DoubleAnimation pDaScale = LpAnimation.DoubleAnimation ( pButton, new PropertyPath ( "(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.ScaleY)" ), oldScale, pPosition.m_Scale, INTERNAL_ANIMATION_START, m_CarouselControl.TimeSpan );
+				DoubleAnimation pDaScale = LpAnimation.DoubleAnimation ( pWrapper, new PropertyPath ( "(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.ScaleY)" ), oldScale, pPosition.m_Scale, INTERNAL_ANIMATION_START, m_CarouselControl.TimeSpan );
 				pStoryboard.Children.Add ( pDaScale );
 
 				// Z order is not animated, so the stacking changes at once when the storyboard is
 				// built.
-				Panel.SetZIndex ( pButton, pPosition.m_ZIndex );
+				Panel.SetZIndex ( pWrapper, pPosition.m_ZIndex );
 			}
 			return pStoryboard;
 		}
@@ -210,7 +210,7 @@ namespace DALTAVO.Carousel
 		/// </summary>
 		public virtual LpWpfCarouselItemPosition CalculatePosition ( int index, double leftOfPrevItem )
 		{
-			double parentWitdh = this.ActualWidth;
+			double parentWidth = this.ActualWidth;
 			double parentHeight = this.ActualHeight;
 			double itemWidth = m_CarouselControl.ItemWidth;
 			double itemHeight = m_CarouselControl.ItemHeight;
@@ -223,7 +223,7 @@ namespace DALTAVO.Carousel
 			// item left
 			double total;
 			double scale = 1;
-			double left = ( parentWitdh - m_CarouselControl.ItemWidth ) / 2;
+			double left = ( parentWidth - m_CarouselControl.ItemWidth ) / 2;
 			double theta = 2 * Math.PI / 360 * itemProjection;
 			double width = itemWidth * Math.Cos ( theta );
 			double delta = ( itemWidth - width ) / 2;
@@ -508,7 +508,7 @@ namespace DALTAVO.Carousel
 			int count = this.Children.Count;
 
 			// Example: 4 items spread 90 apart at 90, 180, 270 and 360, which wraps to 0.
-			double portionOfElipse = 360.0 / count;
+			double portionOfEllipse = 360.0 / count;
 			// The axis holds the two radii. The centre sits ItemHeight/6 above the canvas middle.
 			// Example: canvas 1000x600, item 200x150: radii 400, 225 and centre y 200, so the
 			// front item is at 400, 425.
@@ -529,7 +529,7 @@ namespace DALTAVO.Carousel
 				pItem.Axis = axis;
 
 				// offset and get bounded angle
-				double angle = i * portionOfElipse + m_FocusItemOffsetAngle;
+				double angle = i * portionOfEllipse + m_FocusItemOffsetAngle;
 
 				while ( angle < -359 )
 				{
