@@ -22,10 +22,7 @@ namespace DALTAVO.Book
 		/// </summary>
 		public static KeySpline GetKeySpline(double d1, double d2, double d3, double d4)
 		{
-			KeySpline k;
-	
-			k = new KeySpline{ControlPoint1 = new System.Windows.Point(d1, d2), ControlPoint2 = new System.Windows.Point(d3, d4)};
-			return k;
+			return new KeySpline{ControlPoint1 = new System.Windows.Point(d1, d2), ControlPoint2 = new System.Windows.Point(d3, d4)};
 		}
 
 		#region Private Members
@@ -253,11 +250,7 @@ namespace DALTAVO.Book
 		{
 			get
 			{
-				System.TimeSpan ts;
-				double dValue = (double) m_BookPresentation.BookProxy.GetDuration();
-
-				ts = System.TimeSpan.FromMilliseconds(dValue);
-				return ts;
+				return System.TimeSpan.FromMilliseconds(m_BookPresentation.BookProxy.GetDuration());
 			}
 		}
 		public Brush BookBackground
@@ -382,8 +375,7 @@ namespace DALTAVO.Book
 		{
 			get
 			{
-				int iItemCount = m_Items.Count();
-				return iItemCount;
+				return m_Items.Count();
 			}
 		}
 		/// <summary>
@@ -420,7 +412,7 @@ namespace DALTAVO.Book
 			set
 			{
 				int iNewItemStartIndex = 0;
-				int nMinDisplayRange   = (int)((double)VisibleItemCount/2.0);
+				int nMinDisplayRange   = (int)(VisibleItemCount/2.0);
 
 				if (m_Items.Count != VisibleItemCount)
 				{

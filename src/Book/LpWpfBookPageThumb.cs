@@ -54,7 +54,7 @@ namespace DALTAVO.Book
 			this.Opacity = 0.5;
 			// Slots sit side by side and are shifted right by ThumbnailLeftOffset. In the example
 			// above, thumb 2 has Left = 2*170 + 160 = 500.
-			this.SetValue(Canvas.LeftProperty, (double)index * thumbItemWidth + ThumbnailLeftOffset);
+			this.SetValue(Canvas.LeftProperty, index * thumbItemWidth + ThumbnailLeftOffset);
 			this.SetValue(Canvas.TopProperty, m_ThumbnailTopOffset);
 			
 			m_ThumbnailBackground = new Rectangle();
@@ -247,8 +247,6 @@ namespace DALTAVO.Book
 			}
 			else
 			{			
-				SolidColorBrush pressedBackgroundThumbnailBrush = new SolidColorBrush();
-				pressedBackgroundThumbnailBrush.Color = Color.FromArgb(102, 35, 163, 224);
 				SolidColorBrush backgroundThumbnailBrush = new SolidColorBrush();
 				backgroundThumbnailBrush.Color = Color.FromArgb(55, 35, 163, 224);
 				
@@ -277,8 +275,6 @@ namespace DALTAVO.Book
 			}
 			else
 			{			
-				SolidColorBrush pressedBackgroundThumbnailBrush = new SolidColorBrush();
-				pressedBackgroundThumbnailBrush.Color = Color.FromArgb(102, 0, 0, 0);
 				SolidColorBrush backgroundThumbnailBrush = new SolidColorBrush();
 				backgroundThumbnailBrush.Color = Color.FromArgb(55, 255, 255, 255);
 				
@@ -291,8 +287,6 @@ namespace DALTAVO.Book
 		void OnThumbMouseLeftButtonDown(Object pSender, MouseButtonEventArgs pEventArgs)
 		{
 			// STYLES
-			SolidColorBrush pressedBackgroundThumbnailBrush = new SolidColorBrush();
-			pressedBackgroundThumbnailBrush.Color = Color.FromArgb(102, 35, 163, 224);
 			SolidColorBrush backgroundThumbnailBrush = new SolidColorBrush();
 			backgroundThumbnailBrush.Color = Color.FromArgb(55, 35, 163, 224);
 			
@@ -314,8 +308,6 @@ namespace DALTAVO.Book
 			}
 	
 			// STYLES
-			SolidColorBrush pressedBackgroundThumbnailBrush = new SolidColorBrush();
-			pressedBackgroundThumbnailBrush.Color = Color.FromArgb(102, 0, 0, 0);
 			SolidColorBrush backgroundThumbnailBrush = new SolidColorBrush();
 			backgroundThumbnailBrush.Color = Color.FromArgb(55, 255, 255, 255);
 			

@@ -179,7 +179,7 @@ namespace DALTAVO.Book
         {
             // This counts the same floor(ItemCount/2)+1 thumbs built in InitThumbsControl. With 5
             // items and a 170 slot, that is 3*170 = 510.
-            double thumbsTotalWidth = (Math.Floor((double)(m_BookControl.ItemCount / 2.0)) + 1) * ThumbnailWidth;
+            double thumbsTotalWidth = (Math.Floor(m_BookControl.ItemCount / 2.0) + 1) * ThumbnailWidth;
 
             double borderWidth = 5;
             double autoScrollMax = this.Width;

@@ -58,8 +58,7 @@ namespace DALTAVO.Carousel
 		public override void OnApplyTemplate ()
 		{
 			base.OnApplyTemplate ();
-			var container = this.GetTemplateChild ( "PART_ItemContainer" ) as ContentControl;
-			m_Container = container;
+			m_Container = this.GetTemplateChild ( "PART_ItemContainer" ) as ContentControl;
 
 			m_ItemMaskRectangle = this.GetTemplateChild ( m_ItemMaskRectangleName ) as Rectangle;
 
@@ -106,7 +105,7 @@ namespace DALTAVO.Carousel
 
 		private void UpdateRotationY ()
 		{
-			m_Wrapper.SetValue ( LpWpf3DControl.RotationYProperty, ( double ) RotationY );
+			m_Wrapper.SetValue ( LpWpf3DControl.RotationYProperty, RotationY );
 		}
 
 		public static readonly DependencyProperty RotationYProperty = DependencyProperty.Register ( "RotationY", typeof ( double ), typeof ( LpWpfCarouselItemLine ), new PropertyMetadata ( double.NaN, OnRotationYPropertyChanged ) );
